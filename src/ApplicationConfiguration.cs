@@ -14,6 +14,8 @@ internal static class ApplicationConfiguration
         Application.SetCompatibleTextRenderingDefault(false);
         // Must run before any window is created, since DPI mode cannot change once the first form
         // exists.
+#if NET
         Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
     }
 }

@@ -47,7 +47,7 @@ internal static class Program
                 var psi = new ProcessStartInfo(edge)
                 {
                     UseShellExecute = false,
-                    ArgumentList = { kiosk }
+                    Arguments = kiosk
                 };
 
                 // A null result or Win32Exception moves on to the next folder, then to the default

@@ -63,15 +63,16 @@ internal static class Program
         try
         {
             // Shell execution hands the URL to whatever browser Windows associates with https
-            // links.
-            if (Process.Start(new ProcessStartInfo(WorkspaceUrl) { UseShellExecute = true }) is not null)
-                return;
+            // links. A browser that is already running takes the URL without a new process, so a
+            // null result is a success too.
+            Process.Start(new ProcessStartInfo(WorkspaceUrl) { UseShellExecute = true });
+            return;
         }
         catch (Win32Exception)
         {
         }
 
-        // Reached only when no launch returned a process, so the user still gets the address.
+        // Reached only when no launch succeeded, so the user still gets the address.
         Form form = new()
         {
             Text = "PerennisMQ — could not open workspace",

@@ -23,14 +23,14 @@ internal static class Program
 
         // Edge may be installed per machine or per user, so each root is probed in turn until one
         // launch succeeds.
-        foreach (Environment.SpecialFolder f in new[]
+        foreach (Environment.SpecialFolder folder in new[]
         {
             Environment.SpecialFolder.ProgramFilesX86,
             Environment.SpecialFolder.ProgramFiles,
             Environment.SpecialFolder.LocalApplicationData
         })
         {
-            string? dir = Environment.GetFolderPath(f);
+            string? dir = Environment.GetFolderPath(folder);
             if (string.IsNullOrEmpty(dir))
                 continue;
 

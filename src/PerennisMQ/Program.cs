@@ -41,13 +41,13 @@ internal static class Program
             try
             {
                 // With --app Edge opens the URL in a window without tabs or an address bar.
-                string kiosk = "--app=" + WorkspaceUrl;
+                string appArgument = "--app=" + WorkspaceUrl;
                 // Shell execution is off so msedge.exe starts directly, passing the argument
                 // through unaltered.
                 var psi = new ProcessStartInfo(edge)
                 {
                     UseShellExecute = false,
-                    Arguments = kiosk
+                    Arguments = appArgument
                 };
 
                 // A null result or Win32Exception moves on to the next folder, then to the default
